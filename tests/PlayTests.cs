@@ -142,7 +142,7 @@ public class PlayTests {
 		Host.Play();
 		Stage.Frames(0.25f);
 		Assert.Equal("idle 1", bob.renderer.material.mainTexture.name);
-		Stage.Frames(0.25f);
+		Stage.Frames(0.5f);
 		Assert.Equal("idle 0", bob.renderer.material.mainTexture.name);
 		bob.setCurrentAnim("walk");
 		bob.setCurrentAnim("nobody");

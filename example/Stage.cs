@@ -41,13 +41,13 @@ public static class Stage {
 		return new cCurtain { mesh = new GameObject(name), axis = axis, openPos = openPos };
 	}
 	
-	// Each Anim has two frames, named after it.
+	// Each Anim has three frames, named after it.
 	public static Actor Actor (string name, params string[] anims) {
 		GameObject body = new GameObject(name);
 		body.AddComponent<Renderer>();
 		Actor actor = body.AddComponent<Actor>();
 		actor.Name = name;
-		actor.anims = anims.Select(a => new Anim { Name = a, frame = new[] { Art(a + " 0"), Art(a + " 1") }, interval = 0.2f }).ToArray();
+		actor.anims = anims.Select(a => new Anim { Name = a, frame = new[] { Art(a + " 0"), Art(a + " 1"), Art(a + " 2") }, interval = 0.2f }).ToArray();
 		actor.currentAnimName = anims[0];
 		return actor;
 	}
