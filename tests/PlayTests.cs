@@ -225,4 +225,40 @@ public class PlayTests {
 		Stage.Frames(2.125f);
 		Assert.Equal(1, theatre.tabsOpen);
 	}
+	
+	[Fact]
+	public void DrapeCuesWaitTheirDelayAndOpenOnceAtSpeedZero () {
+		AnimTrigger cue = Stage.Cue();
+		cue.changeCurtains = 1;
+		cue.changeTabs = 0;
+		Theatre theatre = Stage.Theatre(Stage.Scene("Scene", Stage.Line("Up", 10, cue)));
+		theatre.tabsSpeed = 0;
+		Host.Play();
+		Stage.Frames(0.75f);
+		Assert.Equal(0, theatre.curtainsOpen);
+		Assert.Equal(1, theatre.tabsOpen);
+		Stage.Frames(0.5f);
+		Assert.True(theatre.curtainsOpen > 0);
+	}
+	
+	[Fact]
+	public void AnInstantMovePlaysItsOwnCallBack () {
+		Actor bob = Stage.Actor("Bob", "idle", "bow");
+		Host.Play();
+		Host.Frame(0.125f);
+		bob.MoveTo(Stage.Mark("Mark", new Vector3(4, 0, 0)), 0, false, "bow");
+		Stage.Frames(0.25f);
+		Assert.StartsWith("bow", bob.renderer.material.mainTexture.name);
+	}
+	
+	[Fact]
+	public void ScenesStartOverAfterTheLast () {
+		DialogueManager first = Stage.Scene("First", Stage.Line("One", 10));
+		Theatre theatre = Stage.Theatre(first);
+		Host.Play();
+		Host.Frame(0.125f);
+		theatre.NextDlg(1);
+		theatre.NextDlg(0);
+		Assert.True(first.showingDlg);
+	}
 }

@@ -72,9 +72,9 @@ public class Actor : MonoBehaviour {
 	public void MoveTo( Transform target, float time, bool Turn, string callBack ){
 		moveTime = time;
 		turn = Turn;
+		callBackAnim = callBack;
 		// Started by string name, so the coroutine name must match the method name exactly.
 		StartCoroutine( "moveTo", target );
-		callBackAnim = callBack;
 	}
 	
 	IEnumerator moveTo( Transform target ){

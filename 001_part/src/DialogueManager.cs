@@ -81,10 +81,7 @@ public class DialogueManager : MonoBehaviour {
 							// mid-move, neither branch runs and the cue is ignored.
 							if (theatre.tabsOpen == 0){
 								theatre.OpenTabs( lines[lineIndex].animTriggers[x].changeTabs);
-							} 
-							// Not an else: if OpenTabs had finished at once, this would close them
-							// in the same cue.
-							if (theatre.tabsOpen == 1) {
+							} else if (theatre.tabsOpen == 1) {
 								theatre.CloseTabs( lines[lineIndex].animTriggers[x].changeTabs);
 							}
 						}
@@ -93,8 +90,7 @@ public class DialogueManager : MonoBehaviour {
 						if (lines[lineIndex].animTriggers[x].changeCurtains > -1){
 							if (theatre.curtainsOpen == 0){
 								theatre.OpenCurtains( lines[lineIndex].animTriggers[x].changeCurtains);
-							} 
-							if (theatre.curtainsOpen == 1) {
+							} else if (theatre.curtainsOpen == 1) {
 								theatre.CloseCurtains( lines[lineIndex].animTriggers[x].changeCurtains);
 							}
 						}

@@ -33,7 +33,7 @@ public class Theatre : MonoBehaviour {
 	/// shows nothing.
 	/// </summary>
 	public void NextDlg(int index = -1){
-		if ( dlgIndex > -1 && dialogs[dlgIndex] != null){
+		if ( dlgIndex > -1 && dlgIndex < dialogs.Length && dialogs[dlgIndex] != null){
 			dialogs[dlgIndex].showingDlg = false;
 		}
 		
@@ -59,15 +59,14 @@ public class Theatre : MonoBehaviour {
 	}
 	
 	public void OpenCurtains (float delay = 0){
-		// The delay argument is not used here, so curtains always start at once.
-		curtainDelay = 0;
+		curtainDelay = delay;
 		// Stopping first keeps two moves from fighting over curtainsOpen.
 		StopCoroutine( "toggleCurtains" );
 		StartCoroutine( "toggleCurtains", true );
 	}
 	
 	public void CloseCurtains (float delay = 0) {
-		curtainDelay = 0;
+		curtainDelay = delay;
 		StopCoroutine( "toggleCurtains" );
 		StartCoroutine( "toggleCurtains", false);
 	}
@@ -114,7 +113,7 @@ public class Theatre : MonoBehaviour {
 	}
 	
 	public void OpenTabs (float delay = 0){
-		// Unlike the curtains, the tabs honour the delay, waiting before they move.
+		// Like the curtains, the tabs honour the delay, waiting before they move.
 		tabsDelay = delay;
 		StopCoroutine( "toggleTabs" );
 		StartCoroutine( "toggleTabs", true );
