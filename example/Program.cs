@@ -76,13 +76,14 @@ for (int frame = 1; frame < 1000 && !scenes.All(s => !s.showingDlg && s.lineInde
 	Host.Frame(0.125f);
 	DialogueManager scene = scenes.FirstOrDefault(s => s.showingDlg);
 	string now = scene == null ? "no scene" : $"{scene.name}, {scene.lineIndex} of {scene.lines.Count} lines done";
-	if (now + scene?.text != shown || frame % 4 == 0) {
+	string key = now + scene?.text;
+	if (key != shown || frame % 4 == 0) {
 		Print($"{frame * 0.125f:0.00}s: {now}", Host.screen.Select(d => (d.text == null ? d.texture.name : $"\"{d.text.Replace("\n", "\\n")}\"") + " at " + d.rect)
 			.Append(Drapes())
 			.Concat(new[] { bob, alice }.Select(a => $"{a.Name}: {a.renderer.material.mainTexture?.name} at {a.transform.position}, facing {(a.transform.localScale.x < 0 ? "left" : "right")}"))
 			.Append("lights on: " + string.Join(", ", lights.Where(l => l.gameObject.active).Select(l => $"{l.name} ({l.intensity})")))
 			.Append($"the spot points {spot.lamp.forward}"));
-		shown = now + scene?.text;
+		shown = key;
 	}
 	// The click-only line: press "Open Tabs" and type a house light intensity in the inspectors, then
 	// once the tabs are open, hover over the arrow where it was drawn and click.
