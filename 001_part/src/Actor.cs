@@ -73,7 +73,9 @@ public class Actor : MonoBehaviour {
 		moveTime = time;
 		turn = Turn;
 		callBackAnim = callBack;
-		// Started by string name, so the coroutine name must match the method name exactly.
+		// Started by string name, so the coroutine name must match the method name exactly. A move
+		// still under way stops first, as both would share moveTime.
+		StopCoroutine( "moveTo" );
 		StartCoroutine( "moveTo", target );
 	}
 	
