@@ -33,6 +33,10 @@ namespace StandIn {
 		public static readonly List<string> inspector = new List<string>();
 		internal static string clicked;
 		internal static Dictionary<string, float> typed;
+		// The states that Undo.RecordObject kept in this inspector pass, and the objects whose
+		// recorded changes leave the scene modified.
+		internal static readonly List<(Object target, object[] before)> recorded = new List<(Object, object[])>();
+		public static readonly HashSet<Object> modified = new HashSet<Object>();
 		
 		// An empty scene, in edit mode.
 		public static void Reset () {
@@ -40,6 +44,7 @@ namespace StandIn {
 			routines.Clear();
 			started.Clear();
 			screen.Clear();
+			modified.Clear();
 			Application.isPlaying = false;
 			Mouse(default, false);
 		}
@@ -119,8 +124,16 @@ namespace StandIn {
 			inspector.Clear();
 			clicked = click;
 			typed = typing ?? new Dictionary<string, float>();
+			recorded.Clear();
 			editor.OnInspectorGUI();
+			foreach ((Object target, object[] before) in recorded) {
+				if (!before.SequenceEqual(State(target))) modified.Add(target);
+			}
 			return inspector;
+		}
+		
+		internal static object[] State (Object target) {
+			return target.GetType().GetFields().Select(f => f.GetValue(target)).ToArray();
 		}
 		
 		public static void ContextMenu (MonoBehaviour target, string item) {

@@ -41,6 +41,13 @@ namespace UnityEditor {
 		}
 	}
 	
+	public static class Undo {
+		// Keeps the object's state; Host.Draw flags the object modified when the pass changes it.
+		public static void RecordObject (Object objectToUndo, string name) {
+			Host.recorded.Add((objectToUndo, Host.State(objectToUndo)));
+		}
+	}
+	
 	public static class EditorGUILayout {
 		public static void BeginVertical (string style) {
 			Host.inspector.Add(style + " {");

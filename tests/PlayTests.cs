@@ -207,6 +207,7 @@ public class PlayTests {
 		}, drawn);
 		Assert.Equal(0.25f, bulb.intensity);
 		Assert.Equal(1, house.intensity);
+		Assert.Equal(new Object[] { bulb }, Host.modified);
 	}
 	
 	[Fact]

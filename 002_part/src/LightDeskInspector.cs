@@ -19,7 +19,9 @@ public class LightDeskInspector : Editor
             EditorGUILayout.LabelField("House Lights",new GUIStyle("box"));
             for (int i=0;i<Target.houseLights.Length;i++){
                 // Intensity is written straight to the Light component on every repaint, so these
-                // edits bypass the serializedObject Update/Apply pair.
+                // edits bypass the serializedObject Update/Apply pair; Undo.RecordObject keeps an
+                // undo step and flags the scene modified when a value changes.
+                Undo.RecordObject(Target.houseLights[i].GetComponent<Light>(),"Light Intensity");
                 Target.houseLights[i].GetComponent<Light>().intensity=EditorGUILayout.FloatField(Target.houseLights[i].ToString(),Target.houseLights[i].GetComponent<Light>().intensity);
             }
         }
@@ -29,18 +31,21 @@ public class LightDeskInspector : Editor
             for (int i=0;i<Target.downstageLamps.Length;i++){
                 // Downstage lamps take the first Light found on the object or its children, so the
                 // lamp's light may sit on a child object.
+                Undo.RecordObject(Target.downstageLamps[i].GetComponentInChildren<Light>(),"Light Intensity");
                 Target.downstageLamps[i].GetComponentInChildren<Light>().intensity=EditorGUILayout.FloatField(Target.downstageLamps[i].ToString(),Target.downstageLamps[i].GetComponentInChildren<Light>().intensity);
             }
         }
         if (Target.onstageSpots!=null && Target.onstageSpots.Length>0){
             EditorGUILayout.LabelField("Onstage Spotlamps",new GUIStyle("box"));
             for (int i=0;i<Target.onstageSpots.Length;i++){
+                Undo.RecordObject(Target.onstageSpots[i].light,"Light Intensity");
                 Target.onstageSpots[i].light.intensity=EditorGUILayout.FloatField(Target.onstageSpots[i].ToString(),Target.onstageSpots[i].light.intensity);
             }
         }
         if (Target.offstageSpots!=null && Target.offstageSpots.Length>0){
             EditorGUILayout.LabelField("Offstage Spotlamps",new GUIStyle("box"));
             for (int i=0;i<Target.offstageSpots.Length;i++){
+                Undo.RecordObject(Target.offstageSpots[i].light,"Light Intensity");
                 Target.offstageSpots[i].light.intensity=EditorGUILayout.FloatField(Target.offstageSpots[i].ToString(),Target.offstageSpots[i].light.intensity);
             }
         }
