@@ -93,7 +93,7 @@ public class Actor : MonoBehaviour {
 		// Snaps exactly to the mark, since the last Lerp step may fall short, and copies the
 		// mark's rotation.
 		transform.position = target.position;
-		transform.rotation = target.rotation;;
+		transform.rotation = target.rotation;
 		
 		if (turn){
 			Vector3 newScale = transform.localScale;

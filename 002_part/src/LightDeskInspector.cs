@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEditor         ;
+using UnityEditor;
 /// <summary>
 /// Draws the default fields first, then one boxed section per light group with a float field per
 /// light's intensity.

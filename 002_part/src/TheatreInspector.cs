@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEditor         ;
+using UnityEditor;
 [CustomEditor(typeof(Theatre))]
 public class TheatreInspector : Editor
 {
