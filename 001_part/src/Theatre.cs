@@ -187,20 +187,20 @@ public class cCurtain {
 		
 		// amount 0 puts the mesh at closedPos and 1 at openPos; e.g. closed 0, open 4, amount 0.5
 		// gives 2.
-		float tmp = (openPos - closedPos) * amount;
+		float offset = (openPos - closedPos) * amount;
 		
 		// Only axis components exactly equal to 1 are moved; other values leave that coordinate
 		// unchanged.
 		if (axis.x == 1){
-			pos.x = closedPos + tmp;
+			pos.x = closedPos + offset;
 		}
 		
 		if (axis.y == 1){
-			pos.y = closedPos + tmp;
+			pos.y = closedPos + offset;
 		}
 		
 		if (axis.z == 1){
-			pos.z = closedPos + tmp;
+			pos.z = closedPos + offset;
 		}
 		
 		mesh.transform.position = pos;
