@@ -47,12 +47,8 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Renderer renderer { get { return gameObject.GetComponent<Renderer>(); } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		
-		public T GetComponent<T> () where T : Component {
-			return gameObject.GetComponent<T>();
-		}
 	}
 	
 	public class Transform : Component {

@@ -19,6 +19,6 @@ public class SpotLamp : MonoBehaviour {
 	[ContextMenu ("Look At Target")]
     public void UpdateLookAtTarget()
     {	
-		lamp.transform.LookAt(target.position);		
+		lamp.LookAt(target.position);		
 	}
 }

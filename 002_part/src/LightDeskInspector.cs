@@ -21,8 +21,8 @@ public class LightDeskInspector : Editor
                 // Intensity is written straight to the Light component on every repaint, so these
                 // edits bypass the serializedObject Update/Apply pair; Undo.RecordObject keeps an
                 // undo step and flags the scene modified when a value changes.
-                Undo.RecordObject(Target.houseLights[i].GetComponent<Light>(),"Light Intensity");
-                Target.houseLights[i].GetComponent<Light>().intensity=EditorGUILayout.FloatField(Target.houseLights[i].ToString(),Target.houseLights[i].GetComponent<Light>().intensity);
+                Undo.RecordObject(Target.houseLights[i],"Light Intensity");
+                Target.houseLights[i].intensity=EditorGUILayout.FloatField(Target.houseLights[i].ToString(),Target.houseLights[i].intensity);
             }
         }
         // A null or empty group draws no section at all, not even its heading.
